@@ -63,18 +63,18 @@ namespace PhoneLikeScrollControl
         /// </summary>
         public void ExpandAndShowBlocks(GroupedBlockControl groupedBlockControl)
         {
-            ExpandedBlocksContainer expandedBlocksContainer = new ExpandedBlocksContainer(this, groupedBlockControl.Row + 1,
+            ExpandedBlocksContainer openingContainer = new ExpandedBlocksContainer(this, groupedBlockControl.Row + 1,
                 groupedBlockControl.Row);
-            expandedBlocksContainer.GroupedBlockItem = groupedBlockControl.GroupedBlockItem;
-            expandedBlocksContainer.ColumnBeingShown = groupedBlockControl.Column + 1;
-            expandedBlocksContainer.HideCompleted += this.HandleExpandedBlocksContainerHideCompleted;
+            openingContainer.GroupedBlockItem = groupedBlockControl.GroupedBlockItem;
+            openingContainer.ColumnBeingShown = groupedBlockControl.Column + 1;
+            openingContainer.HideCompleted += this.HandleExpandedBlocksContainerHideCompleted;
 
             // A panel still closing may stand above the row, so the row is looked up rather than counted.
             int rowIndex = this.rowsStack.Children.IndexOf((UIElement)groupedBlockControl.Parent);
-            this.rowsStack.Children.Insert(rowIndex + 1, expandedBlocksContainer);
-            this.expandedBlocksContainer = expandedBlocksContainer;
+            this.rowsStack.Children.Insert(rowIndex + 1, openingContainer);
+            this.expandedBlocksContainer = openingContainer;
             this.scrollContainer.ContainerViewState = ViewState.BlockExpanded;
-            expandedBlocksContainer.Show();
+            openingContainer.Show();
         }
 
         /// <summary>

@@ -195,9 +195,6 @@ namespace PhoneLikeScrollControl
             EasingDoubleKeyFrame containerOpenTargetHeight = doubleAnimationUsingKeyFrames.KeyFrames[1] as EasingDoubleKeyFrame;
             containerOpenTargetHeight.Value = this.Height;
             CreateExpandedOffSetsForContainer(this.Height);
-            DoubleAnimationUsingKeyFrames doubleAnimationUsingKeyFrames1 = this.showStory.Children[0] as DoubleAnimationUsingKeyFrames;
-            EasingDoubleKeyFrame polyOpenSourceHeight = doubleAnimationUsingKeyFrames1.KeyFrames[0] as EasingDoubleKeyFrame;
-            polyOpenSourceHeight.Value = this.Height;
             CreateCollapsedOffSetsForContainer(this.Height);
         }
 
