@@ -142,9 +142,9 @@ namespace PhoneLikeScrollControl
         protected virtual void OnHideCompleted(EventArgs e)
         {
             this.bord.Visibility = Visibility.Collapsed;
+            this.Visibility = Visibility.Collapsed;
             if (this.HideCompleted != null)
             {
-                this.Visibility = Visibility.Collapsed;
                 this.HideCompleted(this, e);
             }
         }
@@ -295,11 +295,12 @@ namespace PhoneLikeScrollControl
 
         /// <summary>
         /// Fills the grid left to right and wraps after BlocksPerRow items, matching the row count
-        /// computed in SetupGrid.
+        /// computed in SetupGrid. The items of an earlier show are taken out first.
         /// </summary>
         private void CreateItems()
         {
             this.lblGroup.Content = this.groupedBlockItem.BlockName;
+            this.blocksContainerGrid.Children.Clear();
             int cellRow = 0;
             int cellColumn = 0;
             foreach (BlockWorkItem blockWorkItem in this.groupedBlockItem.BlockItems)

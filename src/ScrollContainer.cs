@@ -47,8 +47,8 @@ namespace PhoneLikeScrollControl
 
         #region Constructors
         /// <summary>
-        /// The 20 ms timer drives both the inertia and the page snapping, and it runs for the whole
-        /// life of the control.
+        /// The 20 ms timer drives both the inertia and the page snapping. It stops while the control
+        /// is out of the visual tree, so the timer no longer holds it, and starts again when it is loaded.
         /// </summary>
         public ScrollContainer()
         {
@@ -59,6 +59,8 @@ namespace PhoneLikeScrollControl
             this.animationTimer.Interval = new TimeSpan(0, 0, 0, 0, 20);
             this.animationTimer.Tick += HandleWorldTimerTick;
             this.animationTimer.Start();
+            this.Loaded += (sender, e) => this.animationTimer.Start();
+            this.Unloaded += (sender, e) => this.animationTimer.Stop();
             this.ContainerViewState = ViewState.BlockCollapsed;
         }
         #endregion Constructors
@@ -202,10 +204,12 @@ namespace PhoneLikeScrollControl
                 return this.blocks; 
             }
 
-            // Assigning rebuilds every page, and any open group is discarded with it.
+            // Assigning rebuilds every page, and any open group is discarded with it, so the pages
+            // scroll again.
             set 
             { 
                 this.blocks = value;
+                this.ContainerViewState = ViewState.BlockCollapsed;
                 CreateItems();
             }
         }
@@ -218,6 +222,8 @@ namespace PhoneLikeScrollControl
                 this.scrollStartPoint = e.GetPosition(this);
                 this.scrollStartOffset.X = this.scroller.HorizontalOffset;
                 this.scrollStartOffset.Y = this.scroller.VerticalOffset;
+                // A drag too short to scroll leaves the view here, so coasting after it starts here too.
+                this.scrollTarget = this.scrollStartOffset;
                 this.Cursor = this.scroller.ExtentWidth > this.scroller.ViewportWidth ||
                               this.scroller.ExtentHeight > this.scroller.ViewportHeight ?
                               Cursors.ScrollAll : Cursors.Arrow;
