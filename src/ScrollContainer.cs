@@ -22,9 +22,9 @@ namespace PhoneLikeScrollControl
         private static int blocksPerRow = 4;
         private static int blocksRows = 4;
         /// <summary>
-        /// Must be equal to blocksPerRow * blocksRows
+        /// One page's worth of tiles.
         /// </summary>
-        private static int blocksInBlocksContainer = 16;
+        private static int blocksInBlocksContainer = ScrollContainer.blocksPerRow * ScrollContainer.blocksRows;
         /// <summary>
         /// A drag must pass 5 px on either axis before it scrolls, but a tap must stay under 2 px,
         /// so a 3 px wobble is neither a scroll nor a tap.
