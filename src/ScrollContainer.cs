@@ -57,7 +57,7 @@ namespace PhoneLikeScrollControl
             // becomes 8.5, then about 7.2, and stops coasting once it drops to 1 or less.
             this.friction = 0.85;
             this.animationTimer.Interval = new TimeSpan(0, 0, 0, 0, 20);
-            this.animationTimer.Tick += HandleWorldTimerTick;
+            this.animationTimer.Tick += HandleAnimationTimerTick;
             this.animationTimer.Start();
             this.Loaded += (sender, e) => this.animationTimer.Start();
             this.Unloaded += (sender, e) => this.animationTimer.Stop();
@@ -107,7 +107,7 @@ namespace PhoneLikeScrollControl
         /// <summary>
         /// This occurs every 20 milliseconds - if we arent moving then dont do anything.
         /// </summary>
-        void HandleWorldTimerTick(object sender, EventArgs e)
+        void HandleAnimationTimerTick(object sender, EventArgs e)
         {
             // Reads the default of the design-mode property, so the designer never animates.
             DependencyProperty prop = DesignerProperties.IsInDesignModeProperty; bool isInDesignMode
@@ -153,11 +153,11 @@ namespace PhoneLikeScrollControl
                     int blocksBeenShiftedRight = (int)scroller.HorizontalOffset / (int)this.ActualWidth;
                     // Snaps to the nearer page edge. With width 800 and offset 1000, the remainder
                     // is 200, which is less than 400, so the target is 800.
-                    double targetDelta = remainder > this.ActualWidth / 2 ? (blocksBeenShiftedRight + 1) * this.ActualWidth 
+                    double targetOffset = remainder > this.ActualWidth / 2 ? (blocksBeenShiftedRight + 1) * this.ActualWidth 
                         : blocksBeenShiftedRight * this.ActualWidth;
                     // Moves a quarter of the remaining gap per tick, giving an ease-out: 1000
                     // becomes 950, then 912.5, and so on.
-                    scroller.ScrollToHorizontalOffset(scroller.HorizontalOffset + (targetDelta - scroller.HorizontalOffset) / 4d);
+                    scroller.ScrollToHorizontalOffset(scroller.HorizontalOffset + (targetOffset - scroller.HorizontalOffset) / 4d);
                 }
             }
         }
