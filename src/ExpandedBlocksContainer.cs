@@ -181,7 +181,7 @@ namespace PhoneLikeScrollControl
         private void AdjustHeightForItems()
         {
             int count = this.groupedBlockItem.BlockItems.Count();
-            decimal r = (decimal)count / (decimal)ScrollContainer.BlocksPerRow;
+            decimal r = (decimal)count / ScrollContainer.BlocksPerRow;
             int totalGroupsRows = (r % 1) > 0 ? (count / ScrollContainer.BlocksPerRow) + 1 : (count / ScrollContainer.BlocksPerRow);
             this.Height = (totalGroupsRows * GroupedBlockControl.OverallHeight) 
                 + ExpandedBlocksContainer.labelHeight + GroupedBlockControl.BlockMargin.Bottom;
@@ -275,7 +275,7 @@ namespace PhoneLikeScrollControl
             this.blocksContainerGrid.RowDefinitions.Clear();
             this.blocksContainerGrid.ColumnDefinitions.Clear();
             int count = this.groupedBlockItem.BlockItems.Count();
-            decimal r = (decimal)count / (decimal)ScrollContainer.BlocksPerRow;
+            decimal r = (decimal)count / ScrollContainer.BlocksPerRow;
             int totalGroupsRows = (r % 1) > 0 ? (count / ScrollContainer.BlocksPerRow) + 1 : (count / ScrollContainer.BlocksPerRow);
 
             for (int i = 0; i < totalGroupsRows; i++)

@@ -73,7 +73,7 @@ namespace PhoneLikeScrollControl
         private void CreateItems()
         {
             int count = this.blocks.Count();
-            decimal r = (decimal)count / (decimal)ScrollContainer.blocksInBlocksContainer;
+            decimal r = (decimal)count / ScrollContainer.blocksInBlocksContainer;
             int totalBlockContainers = (r % 1) > 0 ? (count / ScrollContainer.blocksInBlocksContainer) + 1 : (count / ScrollContainer.blocksInBlocksContainer);
             this.blockContainers.Clear();
 
@@ -110,8 +110,8 @@ namespace PhoneLikeScrollControl
         void HandleAnimationTimerTick(object sender, EventArgs e)
         {
             // Reads the default of the design-mode property, so the designer never animates.
-            DependencyProperty prop = DesignerProperties.IsInDesignModeProperty; bool isInDesignMode
-                = (bool)DependencyPropertyDescriptor.FromProperty(prop, typeof(FrameworkElement)).Metadata.DefaultValue;
+            bool isInDesignMode = (bool)DependencyPropertyDescriptor.FromProperty(DesignerProperties.IsInDesignModeProperty,
+                typeof(FrameworkElement)).Metadata.DefaultValue;
 
             if (isInDesignMode)
                 return;
