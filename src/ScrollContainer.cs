@@ -47,8 +47,8 @@ namespace PhoneLikeScrollControl
 
         #region Constructors
         /// <summary>
-        /// The 20 ms timer drives both the inertia and the page snapping. It stops while the control
-        /// is out of the visual tree, so the timer no longer holds it, and starts again when it is loaded.
+        /// The 20 ms timer drives both the inertia and the page snapping. It runs only while the control
+        /// is loaded, so the timer never holds a control that is out of the visual tree.
         /// </summary>
         public ScrollContainer()
         {
@@ -58,7 +58,6 @@ namespace PhoneLikeScrollControl
             this.friction = 0.85;
             this.animationTimer.Interval = new TimeSpan(0, 0, 0, 0, 20);
             this.animationTimer.Tick += HandleAnimationTimerTick;
-            this.animationTimer.Start();
             this.Loaded += (sender, e) => this.animationTimer.Start();
             this.Unloaded += (sender, e) => this.animationTimer.Stop();
             this.ContainerViewState = ViewState.BlockCollapsed;
